@@ -1,0 +1,7 @@
+namespace DAEIOBoardMobile
+{
+    public static class GlobalSyncText
+    {
+        public static string SyncInTable = "";
+    }
+}
