@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.Data.SqlServerCe; 
 using DAEIOBoardMobile;  
 using AdvancedDataGridColumnStyle; 
+using ColumnStyle = AdvancedDataGridColumnStyle.ColumnStyle;
 
 namespace EIOBoardMobile
 {
@@ -804,10 +805,9 @@ namespace EIOBoardMobile
                 }
 
                 //:::::::::  POPULATE THE TABLE :::::::::::::// 
-                int i; 
                 int x = NumOfColumnsInMiniView - 1;
 
-                for (i = 0; i < AllUsersStatusDS.Tables[0].Rows.Count - x; i += x + 1)
+                for (int i = 0; i < AllUsersStatusDS.Tables[0].Rows.Count - x; i += x + 1)
                 {
                     object[] RowContents = new object[(x + 1) * 3];
 
