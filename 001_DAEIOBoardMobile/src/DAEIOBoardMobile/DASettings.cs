@@ -141,7 +141,7 @@ namespace DAEIOBoardMobile
             }
             set
             {
-                Registry.SetValue(EBRegistryKey, "numOfColumnsInMiniView", value);
+                Registry.SetValue(EBRegistryKey, "NumOfColumnsInMiniView", value);
             }
         }
 
@@ -181,7 +181,7 @@ namespace DAEIOBoardMobile
             }
             set
             {
-                Registry.SetValue(EBRegistryKey, "useAutoSynch", value);
+                Registry.SetValue(EBRegistryKey, "UseAutoSynch", value);
             }
         }
 
