@@ -345,6 +345,7 @@ namespace EIOBoardMobile
             // create a data set to hold the data from the database            
             if (AllUsersStatusDS != null)
             {
+                dgvUserStatuses.DataSource = null;
                 AllUsersStatusDS.Clear();
                 AllUsersStatusDS.Dispose();
             }
@@ -683,6 +684,7 @@ namespace EIOBoardMobile
             {
                 if (AllUsersStatusDS != null)
                 {
+                    dgvUserStatuses.DataSource = null;
                     AllUsersStatusDS.Clear(); 
                     AllUsersStatusDS.Dispose(); 
                 }
@@ -775,8 +777,8 @@ namespace EIOBoardMobile
 
             dgvUserStatuses.TableStyles.Clear();
             dgvUserStatuses.ColumnHeadersVisible = true;
-            dgvUserStatuses.TableStyles.Add(DGStyle);                     
             dgvUserStatuses.DataSource = AllUsersStatusDS.Tables[0];
+            dgvUserStatuses.TableStyles.Add(DGStyle);                     
              
             menuItemOtherView.Text = "Mini view";      
         }
@@ -875,8 +877,8 @@ namespace EIOBoardMobile
 
                 CreateDataGridStyleForMiniView(Ds); 
 
-                dgvUserStatuses.TableStyles.Add(DGStyle);
                 dgvUserStatuses.DataSource = DT;
+                dgvUserStatuses.TableStyles.Add(DGStyle);
             }
 
             menuItemOtherView.Text = "Full view"; 

@@ -112,12 +112,12 @@ namespace AdvancedDataGridColumnStyle
                 String tempColor;
                 System.Drawing.Color attenderColor;
 
-                index = (this.MappingName).Substring(4, 1);
+                index = (this.MappingName).Substring(4, this.MappingName.Length - 8);
                 colorColumnName = String.Format("User{0}Color",index);
 
                 // fetch the current DataRecord color
                 tempColor = ((System.Data.DataRowView)Source.List[RowNum]).Row.Table.Rows[RowNum][colorColumnName].ToString();
-                attenderColor = HexToRgbColor(tempColor);
+                attenderColor = tempColor == "" ? Color.White : HexToRgbColor(tempColor);
                 BackBrush = new System.Drawing.SolidBrush(attenderColor);
                 
             }
