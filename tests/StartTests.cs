@@ -28,17 +28,10 @@ namespace EIOBoardMobile.Tests
         [Fact]
         public void StartOpensTheDatabaseAndAsksForRegistration()
         {
-            List<string> codes = new List<string>();
+            List<string> codes;
             using (MainForm form = new MainForm())
             {
-                Ui.Answering(dialog =>
-                {
-                    if (dialog is RegistrationForm)
-                    {
-                        codes.Add(Ui.Get<TextBox>(dialog, "txtRegistrationCode").Text);
-                        dialog.DialogResult = DialogResult.OK;
-                    }
-                }, form.Show);
+                codes = Ui.Show(form);
 
                 Assert.Equal(ConnectionState.Open, DataAccess.myConn.State);
                 Assert.True(form.Visible);

@@ -51,6 +51,27 @@ namespace EIOBoardMobile.Tests
             return texts;
         }
 
+        /// <summary> Shows the main window, or runs the action; each registration dialog that opens
+        /// meanwhile, as the licence check's do, is answered with OK. Returns the codes that they showed. </summary>
+        public static List<string> Show(MainForm main)
+        {
+            return Show(main.Show);
+        }
+
+        public static List<string> Show(Action action)
+        {
+            List<string> codes = new List<string>();
+            Answering(form =>
+            {
+                if (form is RegistrationForm)
+                {
+                    codes.Add(Get<TextBox>(form, "txtRegistrationCode").Text);
+                    form.DialogResult = DialogResult.OK;
+                }
+            }, action);
+            return codes;
+        }
+
         public static T Get<T>(object owner, string name) where T : class
         {
             Control control = owner as Control;
