@@ -470,6 +470,7 @@ namespace EIOBoardMobile
             // buttonSettings
             // 
             this.buttonSettings.Anchor = System.Windows.Forms.AnchorStyles.Top;
+            this.buttonSettings.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
             this.buttonSettings.Location = new System.Drawing.Point(30, 87);
             this.buttonSettings.Name = "buttonSettings";
             this.buttonSettings.Size = new System.Drawing.Size(72, 20);
@@ -480,6 +481,7 @@ namespace EIOBoardMobile
             // buttonStatusBoard
             // 
             this.buttonStatusBoard.Anchor = System.Windows.Forms.AnchorStyles.Top;
+            this.buttonStatusBoard.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
             this.buttonStatusBoard.Location = new System.Drawing.Point(122, 87);
             this.buttonStatusBoard.Name = "buttonStatusBoard";
             this.buttonStatusBoard.Size = new System.Drawing.Size(88, 20);

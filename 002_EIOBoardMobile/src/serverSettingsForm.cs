@@ -485,6 +485,7 @@ namespace EIOBoardMobile
 			// buttonTest
 			// 
 			this.buttonTest.Anchor = System.Windows.Forms.AnchorStyles.Top;
+			this.buttonTest.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
 			this.buttonTest.Location = new System.Drawing.Point(176, 92);
 			this.buttonTest.Name = "buttonTest";
 			this.buttonTest.Size = new System.Drawing.Size(60, 20);
