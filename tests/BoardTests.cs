@@ -26,7 +26,7 @@ namespace EIOBoardMobile.Tests
             DASettings.UseAutoSynch = false;
             DASettings.NumOfColumnsInMiniView = 2;
             DASettings.ConnectionCheckPeriod = 3;
-            Ui.Show(main);
+            Ui.Show(main.Show);
             board = Application.OpenForms.OfType<viewStatusForm>().Single();
             grid = Ui.Get<DataGrid>(board, "dgvUserStatuses");
         }

@@ -13,7 +13,7 @@ namespace EIOBoardMobile.Tests
             Registry.CurrentUser.DeleteSubKeyTree(@"Software\Sytaria", false);
             using (MainForm main = new MainForm())
             {
-                Ui.Show(main);
+                Ui.Show(main.Show);
                 Assert.Empty(Application.OpenForms.OfType<viewStatusForm>());
 
                 Assert.Equal(new[] { Messages.MsgSettinsNotConfigured }, Ui.Messages(() => Ui.Click(main, "buttonStatusBoard")));

@@ -31,7 +31,7 @@ namespace EIOBoardMobile.Tests
             List<string> codes;
             using (MainForm form = new MainForm())
             {
-                codes = Ui.Show(form);
+                codes = Ui.Show(form.Show);
 
                 Assert.Equal(ConnectionState.Open, DataAccess.myConn.State);
                 Assert.True(form.Visible);

@@ -51,13 +51,8 @@ namespace EIOBoardMobile.Tests
             return texts;
         }
 
-        /// <summary> Shows the main window, or runs the action; each registration dialog that opens
-        /// meanwhile, as the licence check's do, is answered with OK. Returns the codes that they showed. </summary>
-        public static List<string> Show(MainForm main)
-        {
-            return Show(main.Show);
-        }
-
+        /// <summary> Runs the action; each registration dialog that opens meanwhile, as the licence
+        /// check's do, is answered with OK. Returns the registration codes that they showed. </summary>
         public static List<string> Show(Action action)
         {
             List<string> codes = new List<string>();
