@@ -162,8 +162,10 @@ namespace EIOBoardMobile.Tests
             board.NumOfColumnsInMiniView = 10;
 
             Ui.Click(board, "menuItemOtherView");
-            AssertCell(0, 0, "Young, Carl", "FF0000");
+            AssertCell(0, 0, "Adams, Dina", "FFC000");
             AssertCell(0, 9, "", "FFFFFF");
+            Assert.Equal(new[] { "Adams, Dina", "Lee, Ann", "Stone, Bob", "Young, Carl" },
+                Enumerable.Range(1, 4).Select(i => Rows("User" + i + "Name")[0]));
         }
 
         [Fact]
@@ -216,9 +218,11 @@ namespace EIOBoardMobile.Tests
         public void OverLongValueIsStoredCutToItsColumn()
         {
             DAWebService.ExecuteSQLFromWeb("UPDATE Contacts SET Position = '" + new string('P', 120) + "' WHERE ContactSys = 2");
+            DAWebService.ExecuteSQLFromWeb("UPDATE UserStatuses SET Comment = '" + new string('C', 1100) + "' WHERE UserSys = 2");
 
             Synchronize();
             Assert.Equal(new string('P', 100), DataAccess.GetContactInfo(2, 2).Tables[0].Rows[0]["Position"]);
+            Assert.Equal(new string('C', 1024), DataAccess.GetAllUsersStatuses(null, 1, null, new DataSet()).Tables[0].Select("ContactSys = 2")[0]["Comment"]);
         }
 
         [Fact]

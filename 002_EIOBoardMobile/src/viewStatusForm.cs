@@ -849,10 +849,10 @@ namespace EIOBoardMobile
 
                         if ((j / 3) < remainUsers)
                         {
-                            tempN = AllUsersStatusDS.Tables[0].Rows[rowCount - (j / 3) - 1]["LastName"].ToString() + ", " +
-                                        AllUsersStatusDS.Tables[0].Rows[rowCount - (j / 3) - 1]["FirstName"].ToString();
-                            tempC = AllUsersStatusDS.Tables[0].Rows[rowCount - (j / 3) - 1]["ColorCode"];
-                            tempContactSys = AllUsersStatusDS.Tables[0].Rows[rowCount - (j / 3) - 1]["ContactSys"];
+                            tempN = AllUsersStatusDS.Tables[0].Rows[rowCount - remainUsers + (j / 3)]["LastName"].ToString() + ", " +
+                                        AllUsersStatusDS.Tables[0].Rows[rowCount - remainUsers + (j / 3)]["FirstName"].ToString();
+                            tempC = AllUsersStatusDS.Tables[0].Rows[rowCount - remainUsers + (j / 3)]["ColorCode"];
+                            tempContactSys = AllUsersStatusDS.Tables[0].Rows[rowCount - remainUsers + (j / 3)]["ContactSys"];
                         }
                         else
                         {

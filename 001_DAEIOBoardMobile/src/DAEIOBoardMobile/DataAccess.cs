@@ -1682,13 +1682,7 @@ namespace DAEIOBoardMobile
                     //if an error is thrown from updating performing insert, truncate the data being added
                     string col = e.Errors.Message.Substring(e.Errors.Message.IndexOf("@") + 1, e.Errors.Message.IndexOf(" "));
                     col = col.Trim();
-                    string max = e.Errors.Message.Substring(e.Errors.Message.IndexOf("max=") + 4, 3);
-
-                    //format string
-                    if (max.IndexOf(',') >= 0)
-                    {
-                        max = max.Remove(max.IndexOf(','), 1);
-                    }
+                    string max = e.Errors.Message.Substring(e.Errors.Message.IndexOf("max=") + 4).Split(',')[0];
 
                     int maxLength = int.Parse(max);
                     e.Row[col] = e.Row[col].ToString().Substring(0, maxLength);
