@@ -190,6 +190,10 @@ namespace EIOBoardMobile.Tests
             Click(0, 1);
             Assert.Equal("Ann Lee", Ui.Get<Label>(details, "labelOfName").Text);
             Assert.Equal("In Office", Ui.Get<Label>(details, "labelOfCurrentStatus").Text);
+
+            DataSet info = null;
+            Assert.Empty(Ui.Messages(() => info = DataAccess.GetContactInfo(null, 2)));
+            Assert.Equal("Bob Stone", info.Tables[0].Rows[0]["FullName"]);
         }
 
         [Fact]
@@ -212,6 +216,16 @@ namespace EIOBoardMobile.Tests
             Assert.Equal("Connection to the server was lost.", DataAccess.currentError);
             Assert.Equal("555-0102", DataAccess.GetContactInfo(2, 2).Tables[0].Rows[0]["Phone"]);
             Assert.Equal(4, Rows("LastName").Length);
+        }
+
+        [Fact]
+        public void EmptyTableOnTheServerIsSynchronizedEmpty()
+        {
+            DAWebService.ExecuteSQLFromWeb("DELETE FROM UserStatuses");
+
+            Synchronize();
+            Assert.StartsWith("Last Sync: ", Status);
+            Assert.Empty(Rows("LastName"));
         }
 
         [Fact]

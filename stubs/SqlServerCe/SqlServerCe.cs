@@ -17,6 +17,8 @@ namespace System.Data.SqlServerCe
     public class SqlCeConnection : IDisposable
     {
         internal SqliteConnection connection;
+        internal SqlCeTransaction pending;
+        private SqliteConnection autocommit;
 
         public SqlCeConnection(string connectionString)
         {
@@ -50,31 +52,57 @@ namespace System.Data.SqlServerCe
         public void Dispose()
         {
             connection.Dispose();
+            if (autocommit != null)
+            {
+                autocommit.Dispose();
+                autocommit = null;
+            }
         }
 
-        /// <summary> Commands on the connection take part in the transaction until it ends.</summary>
+        /// <summary> Only the commands that are given the transaction take part in it.</summary>
         public SqlCeTransaction BeginTransaction()
         {
-            return new SqlCeTransaction(connection.BeginTransaction());
+            pending = new SqlCeTransaction(this, connection.BeginTransaction(true));
+            return pending;
+        }
+
+        /// <summary> The SQLite connection that a command runs on: while a transaction is pending, a
+        /// command that is not given it runs outside it, in autocommit mode, on a connection of its own.</summary>
+        internal SqliteConnection For(SqlCeTransaction transaction)
+        {
+            if (pending == null || transaction == pending)
+            {
+                return connection;
+            }
+            if (autocommit == null)
+            {
+                autocommit = new SqliteConnection(connection.ConnectionString);
+                autocommit.Open();
+            }
+            return autocommit;
         }
     }
 
     public class SqlCeTransaction
     {
+        private SqlCeConnection connection;
         private SqliteTransaction transaction;
 
-        internal SqlCeTransaction(SqliteTransaction transaction)
+        internal SqlCeTransaction(SqlCeConnection connection, SqliteTransaction transaction)
         {
+            this.connection = connection;
             this.transaction = transaction;
         }
 
         public void Commit()
         {
+            connection.pending = null;
             transaction.Commit();
         }
 
         public void Rollback()
         {
+            connection.pending = null;
             transaction.Rollback();
         }
     }
@@ -115,12 +143,19 @@ namespace System.Data.SqlServerCe
     {
         private string commandText;
         private SqlCeConnection connection;
+        private SqlCeTransaction transaction;
         private SqlCeParameterCollection parameters = new SqlCeParameterCollection();
 
         public SqlCeCommand(string commandText, SqlCeConnection connection)
         {
             this.commandText = commandText;
             this.connection = connection;
+        }
+
+        public SqlCeCommand(string commandText, SqlCeConnection connection, SqlCeTransaction transaction)
+            : this(commandText, connection)
+        {
+            this.transaction = transaction;
         }
 
         public SqlCeParameterCollection Parameters
@@ -140,7 +175,7 @@ namespace System.Data.SqlServerCe
         internal SqliteCommand ToSqlite()
         {
             // T-SQL's + between a string and another value concatenates, as SQLite's || does
-            SqliteCommand command = new SqliteCommand(Regex.Replace(commandText, @"\+(?=\s*')|(?<='\s*)\+", "||"), connection.connection);
+            SqliteCommand command = new SqliteCommand(Regex.Replace(commandText, @"\+(?=\s*')|(?<='\s*)\+", "||"), connection.For(transaction));
 
             foreach (SqlCeParameter parameter in parameters)
             {
@@ -151,9 +186,14 @@ namespace System.Data.SqlServerCe
                         parameter.ParameterName, parameter.Size, text.Length, text));
                 }
 
+                if (parameter.Value == null)
+                {
+                    throw new SqlCeException(String.Format("A parameter is missing: {0} has no value.", parameter.ParameterName));
+                }
+
                 DbType type = parameter.SqlDbType == SqlDbType.Int ? DbType.Int32
                     : parameter.SqlDbType == SqlDbType.DateTime ? DbType.DateTime : DbType.String;
-                command.Parameters.Add(parameter.ParameterName, type).Value = parameter.Value ?? DBNull.Value;
+                command.Parameters.Add(parameter.ParameterName, type).Value = parameter.Value;
             }
             return command;
         }

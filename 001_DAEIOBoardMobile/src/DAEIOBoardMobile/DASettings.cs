@@ -194,7 +194,7 @@ namespace DAEIOBoardMobile
 
                 if (val == null)
                 {
-                    val = "true";
+                    val = "false";
                 }
 
                 return bool.Parse(val.ToString());

@@ -105,7 +105,7 @@ namespace DAEIOBoardMobile
                 else
                 {
                     StringBuilder strbField = new StringBuilder(value);
-                    strbField.Append("/webservice/service.asmx");
+                    strbField.Append("webservice/service.asmx");
 
                     value = strbField.ToString();
                 }
@@ -125,7 +125,7 @@ namespace DAEIOBoardMobile
                 value = strbField.ToString();
             }
 
-            if (!value.EndsWith("/") && !value.EndsWith("/webservice/service.asmx"))
+            if (!value.EndsWith("/") && value.EndsWith("/webservice/service.asmx"))
             {
                 value = value.Replace("webservice/service.asmx", "");
             }

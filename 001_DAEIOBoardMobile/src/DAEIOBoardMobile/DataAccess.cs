@@ -236,7 +236,7 @@ namespace DAEIOBoardMobile
                 }
 
                 //'delete all contact data
-                update = new SqlCeCommand("DELETE FROM contacts", myConn);
+                update = new SqlCeCommand("DELETE FROM contacts", myConn, myTrans);
 
                 Application.DoEvents();
                 update.ExecuteNonQuery();
@@ -568,7 +568,7 @@ namespace DAEIOBoardMobile
                         update.Dispose();
                     }
 
-                    update = new SqlCeCommand(columns.ToString(), myConn);
+                    update = new SqlCeCommand(columns.ToString(), myConn, myTrans);
 
                     if (myDataSet.Tables[0].Columns.Contains("ContactSys"))
                     {
@@ -770,8 +770,11 @@ namespace DAEIOBoardMobile
                 //'Organizations Table
                 GlobalSyncText.SyncInTable = "Organizations";
 
-                myDataSet.Clear();
-                myDataSet.Dispose();
+                if (myDataSet != null)
+                {
+                    myDataSet.Clear();
+                    myDataSet.Dispose();
+                }
                 myDataSet = new DataSet();
 
                 sql = new StringBuilder();
@@ -793,7 +796,7 @@ namespace DAEIOBoardMobile
                 }
 
                 //'delete all organization data
-                update = new SqlCeCommand("DELETE FROM Organizations", myConn);
+                update = new SqlCeCommand("DELETE FROM Organizations", myConn, myTrans);
                 update.ExecuteNonQuery();
 
                 columns = new StringBuilder("INSERT INTO Organizations");
@@ -891,7 +894,7 @@ namespace DAEIOBoardMobile
                         update.Dispose();
                     }
 
-                    update = new SqlCeCommand(columns.ToString(), myConn);
+                    update = new SqlCeCommand(columns.ToString(), myConn, myTrans);
 
                     if (myDataSet.Tables[0].Columns.Contains("OrganizationSys"))
                     {
@@ -953,8 +956,11 @@ namespace DAEIOBoardMobile
                 //'Users Table
                 GlobalSyncText.SyncInTable = "Users";
 
-                myDataSet.Clear();
-                myDataSet.Dispose();
+                if (myDataSet != null)
+                {
+                    myDataSet.Clear();
+                    myDataSet.Dispose();
+                }
                 myDataSet = new DataSet();
 
                 sql = new StringBuilder();
@@ -980,7 +986,7 @@ namespace DAEIOBoardMobile
                 }
 
                 //'delete all user data
-                update = new SqlCeCommand("DELETE FROM Users", myConn);
+                update = new SqlCeCommand("DELETE FROM Users", myConn, myTrans);
                 update.ExecuteNonQuery();
 
                 columns.Remove(0, columns.ToString().Length);
@@ -1110,7 +1116,7 @@ namespace DAEIOBoardMobile
                         update.Dispose();
                     }
 
-                    update = new SqlCeCommand(columns.ToString(), myConn);
+                    update = new SqlCeCommand(columns.ToString(), myConn, myTrans);
 
                     if (myDataSet.Tables[0].Columns.Contains("UserSys"))
                     {
@@ -1190,8 +1196,11 @@ namespace DAEIOBoardMobile
 
                 GlobalSyncText.SyncInTable = "Colors";
 
-                myDataSet.Clear();
-                myDataSet.Dispose();
+                if (myDataSet != null)
+                {
+                    myDataSet.Clear();
+                    myDataSet.Dispose();
+                }
                 myDataSet = new DataSet();
 
                 sql = new StringBuilder("SELECT * FROM Colors");
@@ -1210,7 +1219,7 @@ namespace DAEIOBoardMobile
                 }
 
                 //'delete all color data
-                update = new SqlCeCommand("DELETE FROM Colors", myConn);
+                update = new SqlCeCommand("DELETE FROM Colors", myConn, myTrans);
                 update.ExecuteNonQuery();
 
                 columns.Remove(0, columns.ToString().Length);
@@ -1265,7 +1274,7 @@ namespace DAEIOBoardMobile
                         update.Dispose();
                     }
 
-                    update = new SqlCeCommand(columns.ToString(), myConn);
+                    update = new SqlCeCommand(columns.ToString(), myConn, myTrans);
 
                     if (myDataSet.Tables[0].Columns.Contains("ColorSys"))
                     {
@@ -1298,8 +1307,11 @@ namespace DAEIOBoardMobile
 
                 GlobalSyncText.SyncInTable = "Users Statuses";
 
-                myDataSet.Clear();
-                myDataSet.Dispose();
+                if (myDataSet != null)
+                {
+                    myDataSet.Clear();
+                    myDataSet.Dispose();
+                }
                 myDataSet = new DataSet();
 
                 sql = new StringBuilder(String.Format("Exec eb_GetUserStatuses @OrganizationSys = {0}", orgSys));
@@ -1316,7 +1328,7 @@ namespace DAEIOBoardMobile
 
 
                 //'delete all records
-                update = new SqlCeCommand("DELETE FROM UsersStatuses", myConn);
+                update = new SqlCeCommand("DELETE FROM UsersStatuses", myConn, myTrans);
                 update.ExecuteNonQuery();
 
                 columns.Remove(0, columns.ToString().Length);
@@ -1503,7 +1515,7 @@ namespace DAEIOBoardMobile
                         update.Dispose();
                     }
 
-                    update = new SqlCeCommand(columns.ToString(), myConn);
+                    update = new SqlCeCommand(columns.ToString(), myConn, myTrans);
 
 
                     if (myDataSet.Tables[0].Columns.Contains("OriginalComment"))
@@ -1653,8 +1665,11 @@ namespace DAEIOBoardMobile
             }
             finally
             {
-                myDataSet.Clear();
-                myDataSet.Dispose();
+                if (myDataSet != null)
+                {
+                    myDataSet.Clear();
+                    myDataSet.Dispose();
+                }
 
                 if (mobileAdapter.InsertCommand != null)
                     mobileAdapter.InsertCommand.Dispose();
@@ -1680,7 +1695,7 @@ namespace DAEIOBoardMobile
                 if (e.Errors != null && e.Errors.Message.ToLower().IndexOf("string truncation") >= 0)
                 {
                     //if an error is thrown from updating performing insert, truncate the data being added
-                    string col = e.Errors.Message.Substring(e.Errors.Message.IndexOf("@") + 1, e.Errors.Message.IndexOf(" "));
+                    string col = e.Errors.Message.Substring(e.Errors.Message.IndexOf("@") + 1).Split(' ')[0];
                     col = col.Trim();
                     string max = e.Errors.Message.Substring(e.Errors.Message.IndexOf("max=") + 4).Split(',')[0];
 
@@ -1758,7 +1773,7 @@ namespace DAEIOBoardMobile
                 SqlCeCommand sqlComm = new SqlCeCommand(sql.ToString(), myConn);
 
                 SqlCeParameter sqlParam = new SqlCeParameter("@UserSys", SqlDbType.Int);
-                sqlParam.Value = UserSys;
+                sqlParam.Value = (object)UserSys ?? DBNull.Value;
                 sqlComm.Parameters.Add(sqlParam);
 
                 sqlParam = new SqlCeParameter("@ContactSys", SqlDbType.Int);
