@@ -55,6 +55,10 @@ namespace EIOBoardMobile.Tests
                 Assert.Equal("7", Ui.Get<TextBox>(again, "textBoxSynchPeriod").Text);
                 Assert.Equal("3", Ui.Get<TextBox>(again, "textBoxNumOfColumnsInMiniView").Text);
                 Assert.Equal("4", Ui.Get<TextBox>(again, "textBoxConnectionCheckPeriod").Text);
+
+                Ui.Get<TextBox>(again, "textBoxSynchPeriod").Text = "x";
+                Assert.Empty(Ui.Messages(() => Ui.Click(again, "menuItemSave")));
+                Assert.Equal(7, DASettings.AutoSynchPeriod);
             }
         }
 

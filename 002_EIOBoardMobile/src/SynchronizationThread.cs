@@ -22,6 +22,10 @@ namespace EIOBoardMobile
             }
             catch
             {
+                if (!mainForm.IsDisposed)
+                {
+                    mainForm.Invoke(mainForm.DelMethod, new object[] { false });
+                }
             }
 
         }

@@ -123,6 +123,17 @@ namespace EIOBoardMobile
 					return;
 				}
 			}
+			else
+			{
+				try
+				{
+					int.Parse(textBoxSynchPeriod.Text.Trim());
+				}
+				catch
+				{
+					textBoxSynchPeriod.Text = DASettings.AutoSynchPeriod.ToString();
+				}
+			}
 
 			if(textBoxNumOfColumnsInMiniView.Text.Trim() == "")
 			{

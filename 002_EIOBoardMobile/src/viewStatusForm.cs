@@ -510,10 +510,6 @@ namespace EIOBoardMobile
 
                         try
                         {
-                            Object DateUpdated =
-                                ((DataTable)dgvUserStatuses.DataSource).Rows[htInfo.Row]["DateUpdated"];
-                            GlobalData.UserDetailsForm.DateUpdated =
-                                      DateTime.Parse(Functions.DateOffsetObj(DateUpdated, false).ToString());
                             //========================================
                             for (int i = 0; i < AllUsersStatusDS.Tables[0].Rows.Count; i++)
                             {
@@ -529,9 +525,14 @@ namespace EIOBoardMobile
                                     break;
                                 }
                             }
+                            Object DateUpdated =
+                                ((DataTable)dgvUserStatuses.DataSource).Rows[htInfo.Row]["DateUpdated"];
+                            GlobalData.UserDetailsForm.DateUpdated =
+                                      DateTime.Parse(Functions.DateOffsetObj(DateUpdated, false).ToString());
                         }
                         catch
                         {
+                            GlobalData.UserDetailsForm.DateUpdated = DateTime.MinValue;
                         }
                         GlobalData.UserDetailsForm.Show();
                         GlobalData.UserDetailsForm.Activate();
@@ -586,11 +587,6 @@ namespace EIOBoardMobile
 
                                         try
                                         {
-
-                                            Object DateUpdated = AllUsersStatusDS.Tables[0].Rows[i]["DateUpdated"];
-
-                                            GlobalData.UserDetailsForm.DateUpdated =
-                                              DateTime.Parse(Functions.DateOffsetObj(DateUpdated, false).ToString());
                                             //=============
                                             Object DateReturning = AllUsersStatusDS.Tables[0].Rows[i]["DateReturning"];
                                             Object TimeReturning = AllUsersStatusDS.Tables[0].Rows[i]["TimeReturning"];
@@ -598,9 +594,15 @@ namespace EIOBoardMobile
                                             GlobalData.UserDetailsForm.DateReturning = DateReturning;
                                             GlobalData.UserDetailsForm.TimeReturning = TimeReturning;
                                             GlobalData.UserDetailsForm.StatusTypeSys = StatusTypeSys;
+
+                                            Object DateUpdated = AllUsersStatusDS.Tables[0].Rows[i]["DateUpdated"];
+
+                                            GlobalData.UserDetailsForm.DateUpdated =
+                                              DateTime.Parse(Functions.DateOffsetObj(DateUpdated, false).ToString());
                                         }
                                         catch
                                         {
+                                            GlobalData.UserDetailsForm.DateUpdated = DateTime.MinValue;
                                         }
 
                                         GlobalData.UserDetailsForm.Show();
@@ -665,6 +667,8 @@ namespace EIOBoardMobile
             }
             catch (Exception exp)
             {
+                this.menuItemSynchronize.Enabled = true;
+                timerDetectConnection.Enabled = true;
             }
         }
 
