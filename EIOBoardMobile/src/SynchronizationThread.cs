@@ -4,11 +4,11 @@ namespace EIOBoardMobile
 {
     public class SynchronizationThread
     {
-        private viewStatusForm mainForm;
+        private viewStatusForm statusForm;
 
         public SynchronizationThread(viewStatusForm form)
         {
-            mainForm = form;
+            statusForm = form;
         }
 
         public void Synch()
@@ -16,15 +16,15 @@ namespace EIOBoardMobile
 
             try
             {
-                bool res = DAEIOBoardMobile.DataAccess.Synchronize(mainForm.OrganizationSys, mainForm.IncludeGuests);
+                bool res = DAEIOBoardMobile.DataAccess.Synchronize(statusForm.OrganizationSys, statusForm.IncludeGuests);
 
-                mainForm.Invoke(mainForm.DelMethod, new object[] { res });
+                statusForm.Invoke(statusForm.DelMethod, new object[] { res });
             }
             catch
             {
-                if (!mainForm.IsDisposed)
+                if (!statusForm.IsDisposed)
                 {
-                    mainForm.Invoke(mainForm.DelMethod, new object[] { false });
+                    statusForm.Invoke(statusForm.DelMethod, new object[] { false });
                 }
             }
 

@@ -42,15 +42,15 @@ namespace EIOBoardMobile
 			{
 				try
 				{
-					DataSet ws = DAWebService.LoadSQLFromWeb("SELECT '1'");
-					if(ws != null && ws.Tables.Count > 0 && ws.Tables[0].Rows[0][0].ToString() == "1")
+					DataSet ds = DAWebService.LoadSQLFromWeb("SELECT '1'");
+					if(ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows[0][0].ToString() == "1")
 					{
-						ws.Dispose();
+						ds.Dispose();
 						return true;
 					}
 					else
 					{
-						ws.Dispose();
+						ds.Dispose();
 						return false;
 					}
 				}
@@ -213,14 +213,14 @@ namespace EIOBoardMobile
 				return;
 			}
 
-			int userSys = checkAdminLogin();
-			if(userSys <= 0)
+			int organizationSys = checkAdminLogin();
+			if(organizationSys <= 0)
 			{
 				Cursor.Current = Cursors.Default;
 				return;
 			}
 
-			DASettings.OrganizationSys = userSys;
+			DASettings.OrganizationSys = organizationSys;
 			DASettings.WebServiceAddress = textBoxServer.Text.Trim();
 			DASettings.UseAutoSynch = checkBoxEnableAutoSynch.Checked;
 			DASettings.ShowGuests = chkIncludeGuests.Checked;
@@ -232,7 +232,7 @@ namespace EIOBoardMobile
 
 			if(CurrentStatusForm != null)
 			{
-				CurrentStatusForm.OrganizationSys = userSys;
+				CurrentStatusForm.OrganizationSys = organizationSys;
 				CurrentStatusForm.UseAutoSynch = checkBoxEnableAutoSynch.Checked;
 				CurrentStatusForm.IncludeGuests = chkIncludeGuests.Checked;
 				CurrentStatusForm.AutoSynchPeriodInMinutes = int.Parse(textBoxSynchPeriod.Text.Trim());
@@ -246,7 +246,7 @@ namespace EIOBoardMobile
 				{
 					GlobalData.StatusForm = null;						
 					GlobalData.StatusForm = new viewStatusForm();
-					GlobalData.StatusForm.OrganizationSys = userSys;
+					GlobalData.StatusForm.OrganizationSys = organizationSys;
 					GlobalData.StatusForm.UseAutoSynch = checkBoxEnableAutoSynch.Checked;
 					GlobalData.StatusForm.IncludeGuests = chkIncludeGuests.Checked;
 					GlobalData.StatusForm.AutoSynchPeriodInMinutes = int.Parse(textBoxSynchPeriod.Text.Trim());

@@ -380,11 +380,11 @@ namespace EIOBoardMobile
             FirstNameCol.Width = 70;
             DGStyle.GridColumnStyles.Add(FirstNameCol); 
 
-            DataGridColumnStyle ExtCol = new ColumnStyle(-1);
-            ExtCol.MappingName = "Status";
-            ExtCol.HeaderText = "Status";
-            ExtCol.Width = 90;
-            DGStyle.GridColumnStyles.Add(ExtCol);
+            DataGridColumnStyle StatusCol = new ColumnStyle(-1);
+            StatusCol.MappingName = "Status";
+            StatusCol.HeaderText = "Status";
+            StatusCol.Width = 90;
+            DGStyle.GridColumnStyles.Add(StatusCol);
 
             DataGridColumnStyle DateReturnCol = new ColumnStyle(-1);
             DateReturnCol.MappingName = "DateReturning";
@@ -404,11 +404,11 @@ namespace EIOBoardMobile
             CommentCol.Width = 150;
             DGStyle.GridColumnStyles.Add(CommentCol);
 
-            DataGridColumnStyle PhoneCol = new ColumnStyle(-1);
-            PhoneCol.MappingName = "Ext";
-            PhoneCol.HeaderText = "Ext";
-            PhoneCol.Width = 50;
-            DGStyle.GridColumnStyles.Add(PhoneCol); 
+            DataGridColumnStyle ExtCol = new ColumnStyle(-1);
+            ExtCol.MappingName = "Ext";
+            ExtCol.HeaderText = "Ext";
+            ExtCol.Width = 50;
+            DGStyle.GridColumnStyles.Add(ExtCol); 
         } 
 
         private void CreateDataGridStyleForMiniView(DataSet Ds)
@@ -652,8 +652,8 @@ namespace EIOBoardMobile
 
                     this.labelLastSynch.Text = "Synchronizing";
 
-                    Thread Thread1 = new Thread(new ThreadStart(Synchronize));
-                    Thread1.Start();
+                    Thread syncThread = new Thread(new ThreadStart(Synchronize));
+                    syncThread.Start();
                 }
                 else
                 {
@@ -821,15 +821,15 @@ namespace EIOBoardMobile
                     for (int j = 0; j < (x + 1) * 3; j += 3)
                     {
                         // Set the user names
-                        object NInDT = AllUsersStatusDS.Tables[0].Rows[i + k]["LastName"].ToString() + ", " + 
+                        object UserName = AllUsersStatusDS.Tables[0].Rows[i + k]["LastName"].ToString() + ", " + 
                                                 AllUsersStatusDS.Tables[0].Rows[i + k]["FirstName"].ToString();
                         // Set the user Colors
-                        object CInDT = AllUsersStatusDS.Tables[0].Rows[i + k]["ColorCode"];
+                        object UserColor = AllUsersStatusDS.Tables[0].Rows[i + k]["ColorCode"];
                         // Set the user Contacts
                         object ContactSys = AllUsersStatusDS.Tables[0].Rows[i + k]["ContactSys"];
 
-                        RowContents[j] = NInDT;
-                        RowContents[j + 1] = CInDT;
+                        RowContents[j] = UserName;
+                        RowContents[j + 1] = UserColor;
                         RowContents[j + 2] = ContactSys;
                         
                         k++;
@@ -847,26 +847,26 @@ namespace EIOBoardMobile
 
                     for (int j = 0; j < NumOfColumnsInMiniView * 3; j += 3)
                     {
-                        object tempN;
-                        object tempC;
+                        object tempName;
+                        object tempColor;
                         object tempContactSys;
 
                         if ((j / 3) < remainUsers)
                         {
-                            tempN = AllUsersStatusDS.Tables[0].Rows[rowCount - remainUsers + (j / 3)]["LastName"].ToString() + ", " +
+                            tempName = AllUsersStatusDS.Tables[0].Rows[rowCount - remainUsers + (j / 3)]["LastName"].ToString() + ", " +
                                         AllUsersStatusDS.Tables[0].Rows[rowCount - remainUsers + (j / 3)]["FirstName"].ToString();
-                            tempC = AllUsersStatusDS.Tables[0].Rows[rowCount - remainUsers + (j / 3)]["ColorCode"];
+                            tempColor = AllUsersStatusDS.Tables[0].Rows[rowCount - remainUsers + (j / 3)]["ColorCode"];
                             tempContactSys = AllUsersStatusDS.Tables[0].Rows[rowCount - remainUsers + (j / 3)]["ContactSys"];
                         }
                         else
                         {
-                            tempN = null;
-                            tempC = null;
+                            tempName = null;
+                            tempColor = null;
                             tempContactSys = null;
                         }
 
-                        RowContents[j] = tempN;
-                        RowContents[j + 1] = tempC;
+                        RowContents[j] = tempName;
+                        RowContents[j + 1] = tempColor;
                         RowContents[j + 2] = tempContactSys;
                          
                     }

@@ -1708,10 +1708,10 @@ namespace DAEIOBoardMobile
                     //perform insert
                     SqlCeDataAdapter ma = (SqlCeDataAdapter)sender;
 
-                    DataRow[] df = new DataRow[1];
-                    df[0] = e.Row;
+                    DataRow[] rows = new DataRow[1];
+                    rows[0] = e.Row;
 
-                    ma.Update(df);
+                    ma.Update(rows);
 
                 }
             }
