@@ -347,7 +347,7 @@ namespace EIOBoardMobile
                     }
                     if (DateUpdated != DateTime.MinValue)
                     {
-                        labelOfLastUpdated.Text = DateUpdated.ToString("");
+                        labelOfLastUpdated.Text = DateUpdated.ToString();
                     }
                     labelOfDateReturning.Text = FormatReturningDateTime();
                     if (tbl.Rows[0]["FullName"] != null)
@@ -443,7 +443,7 @@ namespace EIOBoardMobile
 
                 if (String.IsNullOrEmpty(datePortion) || datePortion.ToLower() == "unspecified" || datePortion.ToLower() == "unknown" || datePortion.IndexOf("1900") >= 0 || datePortion.IndexOf("1901") >= 0)
                 {
-                    if (statusType == 1.ToString())
+                    if (statusType == GlobalData.StatusType_In.ToString())
                     {
                         datePortion = "";
                         timePortion = "";

@@ -516,12 +516,9 @@ namespace EIOBoardMobile
                                 int contact = int.Parse(AllUsersStatusDS.Tables[0].Rows[i]["ContactSys"].ToString());
                                 if (contact == GlobalData.UserDetailsForm.ContactSys)
                                 {
-                                    Object DateReturning = AllUsersStatusDS.Tables[0].Rows[i]["DateReturning"];
-                                    Object TimeReturning = AllUsersStatusDS.Tables[0].Rows[i]["TimeReturning"];
-                                    Object StatusTypeSys = AllUsersStatusDS.Tables[0].Rows[i]["StatusTypeSys"];
-                                    GlobalData.UserDetailsForm.DateReturning = DateReturning;
-                                    GlobalData.UserDetailsForm.TimeReturning = TimeReturning;
-                                    GlobalData.UserDetailsForm.StatusTypeSys = StatusTypeSys;
+                                    GlobalData.UserDetailsForm.DateReturning = AllUsersStatusDS.Tables[0].Rows[i]["DateReturning"];
+                                    GlobalData.UserDetailsForm.TimeReturning = AllUsersStatusDS.Tables[0].Rows[i]["TimeReturning"];
+                                    GlobalData.UserDetailsForm.StatusTypeSys = AllUsersStatusDS.Tables[0].Rows[i]["StatusTypeSys"];
                                     break;
                                 }
                             }
@@ -588,12 +585,9 @@ namespace EIOBoardMobile
                                         try
                                         {
                                             //=============
-                                            Object DateReturning = AllUsersStatusDS.Tables[0].Rows[i]["DateReturning"];
-                                            Object TimeReturning = AllUsersStatusDS.Tables[0].Rows[i]["TimeReturning"];
-                                            Object StatusTypeSys = AllUsersStatusDS.Tables[0].Rows[i]["StatusTypeSys"];
-                                            GlobalData.UserDetailsForm.DateReturning = DateReturning;
-                                            GlobalData.UserDetailsForm.TimeReturning = TimeReturning;
-                                            GlobalData.UserDetailsForm.StatusTypeSys = StatusTypeSys;
+                                            GlobalData.UserDetailsForm.DateReturning = AllUsersStatusDS.Tables[0].Rows[i]["DateReturning"];
+                                            GlobalData.UserDetailsForm.TimeReturning = AllUsersStatusDS.Tables[0].Rows[i]["TimeReturning"];
+                                            GlobalData.UserDetailsForm.StatusTypeSys = AllUsersStatusDS.Tables[0].Rows[i]["StatusTypeSys"];
 
                                             Object DateUpdated = AllUsersStatusDS.Tables[0].Rows[i]["DateUpdated"];
 

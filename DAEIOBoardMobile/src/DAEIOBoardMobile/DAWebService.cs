@@ -37,7 +37,6 @@ namespace DAEIOBoardMobile
         //SQLRunCommand
         public static bool ExecuteSQLFromWeb(string strSQL)
         {
-            DataSet ds = new DataSet();
             DAEIOBoard.DAEncryption enc = new DAEIOBoard.DAEncryption();
             bool bolReturnValue;
 

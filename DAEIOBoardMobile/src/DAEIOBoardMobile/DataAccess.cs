@@ -1733,7 +1733,6 @@ namespace DAEIOBoardMobile
                 //'sql to retrieve user's information
 
                 StringBuilder sql = new StringBuilder();
-                sql = new StringBuilder();
                 sql.Append(" SELECT ");
                 sql.Append(" c.ShowHomeInfo AS ShowHomeInfo ");
                 sql.Append(" ,c.ContactSys,FirstName ");
@@ -1831,7 +1830,6 @@ namespace DAEIOBoardMobile
             {
                 DataSet ds;
 
-                ds = new DataSet();
                 StringBuilder sql = new StringBuilder(" Exec dbo.LoginCheck @UserName = '");
                 sql.Append(EscapeSqlLiteral(adminUsername));
                 sql.Append("', @Password = '");

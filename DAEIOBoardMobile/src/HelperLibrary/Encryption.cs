@@ -57,8 +57,6 @@ namespace HelperLibrary
         /// <returns>The decrypted text in a string format</returns>
         public string Decrypt(byte[] inputInBytes)
         {
-            UTF8Encoding UTFEncoder = new UTF8Encoding();
-
             TripleDESCryptoServiceProvider cryptoProvider = new TripleDESCryptoServiceProvider();
             ICryptoTransform decryptor = cryptoProvider.CreateDecryptor(Key, IV);
             MemoryStream memStream = new MemoryStream();
